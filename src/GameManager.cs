@@ -919,10 +919,10 @@ public class GameManager : MonoBehaviour
         maximumBrakeT = maximumBrakeT + plusB;
         highEngineRPM = highEngineRPM + plusC;
         maximumSpeed = maximumSpeed + plusD;
-        rccV.METSet(maximumEngineT + plusA);
-        rccV.MBTSet(maximumBrakeT + plusB);
-        rccV.HERSet(highEngineRPM + plusC);
-        rccV.MSSet(maximumSpeed + plusD);
+        rccV.METSet(maximumEngineT);
+        rccV.MBTSet(maximumBrakeT);
+        rccV.HERSet(highEngineRPM);
+        rccV.MSSet(maximumSpeed);
 
         //ゲームスタートの処理を呼ぶ
         Invoke("GameBegin", 5f);
@@ -1254,13 +1254,13 @@ public class GameManager : MonoBehaviour
         if (goalCount <= rankIn)
         {
             missionClear = true;
-            Save();
 
             if (goalCount == 1)
             {
                 firstPlaceCount += 1;
                 firstPlaceText.GetComponent<TextMeshProUGUI>().text = "1ST PLACE:" + firstPlaceCount;
             }
+            Save();
 
         }
 
@@ -1445,7 +1445,7 @@ public class GameManager : MonoBehaviour
         courseSize = PlayerPrefs.GetFloat("CSize");
         m_level = PlayerPrefs.GetInt("LV");
         m_exp = PlayerPrefs.GetFloat("EXP");
-        m_prevNeedExp = PlayerPrefs.GetInt("PNEXP");
+        m_prevNeedExp = m_nextExpBase = PlayerPrefs.GetInt("PNEXP");
         m_needExp = PlayerPrefs.GetInt("NEXP");
         firstPlaceCount = PlayerPrefs.GetInt("First");
         possibleCarNumber = PlayerPrefs.GetInt("Possible");
@@ -1476,7 +1476,7 @@ public class GameManager : MonoBehaviour
         msText.GetComponent<TextMeshProUGUI>().text = "MAXIMUM SPEED:" + (int)maximumSpeed;
         expBar.UpdateBar(m_exp, m_needExp);
         expText.GetComponent<TextMeshProUGUI>().text = ((int)m_exp) + "/" + (m_needExp - m_nextExpBase);
-        levelText.GetComponent<TextMeshProUGUI>().text = "" + m_level;
+        levelText.GetComponent<TextMeshProUGUI>().text = "LV" + m_level;
     }
 
     private void Ending()

@@ -646,6 +646,7 @@ public class GameManager3 : MonoBehaviour
     {
         //所持金100、レースナンバー1に戻る
         money = money - money + 100;
+        PlayerPrefs.SetInt("Money", money);
         raceNumber = raceNumber - raceNumber + 1;
         SceneManager.LoadScene("Mode");
     }
@@ -724,7 +725,7 @@ public class GameManager3 : MonoBehaviour
     void LoadEnd()
     {
         loadText.SetActive(false);
-        var loader = PlayerPrefs.GetInt("Money");
+        money = PlayerPrefs.GetInt("Money");
     }
 
     void End()

@@ -168,15 +168,14 @@ public class Garage : MonoBehaviour
 
 
         // partAData and partBData hold -1 for an empty slot, or a part type from 0 to 3. The type
-        // picks which stat the part's value adds to: 0 engine, 1 brake, 2 RPM, 3 speed.
-        if (partAData[currentCar] == -1)
+        // picks which stat the part's value adds to: 0 engine, 1 brake, 2 RPM, 3 speed. Both
+        // bonus rows are cleared every frame, so nothing stays from another car or an old part.
         {
             for (int i = 0; i < 4; i++)
             {
                 plusData1[i] = 0;
             }
         }
-        if (partBData[currentCar] == -1)
         {
             for (int i = 0; i < 4; i++)
             {
@@ -184,8 +183,7 @@ public class Garage : MonoBehaviour
             }
         }
 
-        // Only the entry matching the fitted type is written here. The other entries keep their
-        // old values until the slot is empty again.
+        // Only the entry matching the fitted type is written here; the others stay 0.
         if (partAData[currentCar] == 0)
         {
             plusData1[0] = partA[currentCar];

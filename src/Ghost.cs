@@ -304,6 +304,24 @@ public class Ghost : MonoBehaviour
                 ghostExist = false;
             }
         }
+        if (course == 13)
+        {
+            if (File.Exists(Application.persistentDataPath + "/Ghost14"))
+            {
+                ghostExist = true;
+                lastReplayList = null;
+                CreateGhost();
+                BinaryFormatter bf = new BinaryFormatter();
+                FileStream file = File.Open(Application.persistentDataPath + "/Ghost14", FileMode.Open);
+                lastReplayList = (List<GhostShot>)bf.Deserialize(file);
+                file.Close();
+            }
+            else
+            {
+                Debug.Log("No Ghost Found");
+                ghostExist = false;
+            }
+        }
         if (course == 14)
         {
             if (File.Exists(Application.persistentDataPath + "/Ghost15"))

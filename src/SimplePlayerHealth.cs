@@ -101,7 +101,7 @@ public class SimplePlayerHealth : HealthManager {
         }
         AudioSource.PlayClipAtPoint(deathSound, transform.position, 3.0f);
         health -= health;
-        hpText.GetComponent<Text>().text = ((int)health).ToString() + "/" + HPMax.ToString();
+        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
     float oxy;
     bool deathOnce = false;

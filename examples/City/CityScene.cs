@@ -86,13 +86,20 @@ public class CityScene
         return s;
     }
 
-    /// <summary>Sets every object of the scene active, as a scene load does.</summary>
+    /// <summary>
+    /// Sets every object of the scene active, as a scene load does. The manager comes last, so the
+    /// texts its Awake hides stay hidden, as they do when Unity loads the scene.
+    /// </summary>
     public void Start()
     {
         foreach (var r in roots)
         {
-            r.SetActive(true);
+            if (r != gameManagerObject)
+            {
+                r.SetActive(true);
+            }
         }
+        gameManagerObject.SetActive(true);
     }
 
     /// <summary>What a text of the race UI shows, or null while it is hidden.</summary>
@@ -135,7 +142,8 @@ public class CityScene
         return car;
     }
 
-    static GameObject PlayerCar(string name)
+    /// <summary>A player car prefab with the parts the managers' Create looks up.</summary>
+    public static GameObject PlayerCar(string name)
     {
         var car = Car(name, "Player");
         car.AddComponent<Animator>();

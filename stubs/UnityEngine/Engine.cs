@@ -20,7 +20,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            foreach (var g in objects) g.destroyed = true;
+            foreach (var g in objects.ToList()) Kill(g);
             objects = new List<GameObject>();
             timers.Clear();
             doomed.Clear();

@@ -174,18 +174,22 @@ namespace UnityEngine
     {
         internal bool awoken, started, live;
 
+        static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
+        /// <summary>Calls the named method, private ones too, as Unity's messages do; false when there is none.</summary>
         internal bool Call(string method, object arg = null)
         {
-            for (Type t = GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+            if (!methods.TryGetValue((GetType(), method), out var m))
             {
-                var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
-                if (m == null) continue;
-                var result = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { arg } : null);
-                if (result is IEnumerator routine) StartCoroutine(routine);
-                return true;
+                for (Type t = GetType(); m == null && t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .FirstOrDefault(x => x.Name == method && x.GetParameters().Length <= 1);
+                methods[(GetType(), method)] = m;
             }
-            return false;
+            if (m == null) return false;
+            var result = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { arg } : null);
+            if (result is IEnumerator routine) StartCoroutine(routine);
+            return true;
         }
 
         /// <summary>Calls the named method after the seconds of game time.</summary>
