@@ -169,7 +169,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
     }
 
     public class Collision
@@ -191,7 +190,7 @@ namespace UnityEngine
                 if (c.enabled && c.Raycast(origin, dir, maxDistance, out float d) && d < best)
                 {
                     best = d;
-                    hitInfo = new RaycastHit { collider = c, distance = d, point = origin + dir * d };
+                    hitInfo = new RaycastHit { collider = c, distance = d };
                 }
             return hitInfo.collider != null;
         }

@@ -77,7 +77,6 @@ namespace UnityEngine
             while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6f)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var b in Running())
                     if (b.started && b.live) b.Call("FixedUpdate");
             }
@@ -247,7 +246,7 @@ namespace UnityEngine
             PlayerPrefs.DeleteAll();
             if (Directory.Exists(PersistentDataPath)) Directory.Delete(PersistentDataPath, true);
             Directory.CreateDirectory(PersistentDataPath);
-            Time.time = Time.fixedTime = 0f;
+            Time.time = 0f;
             Time.deltaTime = Time.smoothDeltaTime = 0f;
             Time.timeScale = 1f;
             Time.frameCount = 0;
@@ -313,8 +312,5 @@ namespace UnityEngine
             float end = Time.time + seconds;
             while (Time.time < end - 1e-4f) Frame(dt);
         }
-
-        /// <summary>Sends a trigger or collision message to the object's scripts, as the physics would.</summary>
-        public static void Send(GameObject target, string message, object arg) => target.SendMessage(message, arg);
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static float deltaTime { get; internal set; }
         public static float smoothDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -20,7 +19,6 @@ namespace UnityEngine
     public enum KeyCode
     {
         None, A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Space, Return, Escape,
         JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
         JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8,
         Joystick1Button0, Joystick1Button1, Joystick1Button2, Joystick1Button3, Joystick1Button4,
@@ -124,7 +122,6 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static void LoadScene(string sceneName) => Host.LoadedScenes.Add(sceneName);
-        public static Scene GetActiveScene() => new Scene { name = Host.ActiveScene };
         public static Scene GetSceneAt(int index) => new Scene { name = Host.ActiveScene };
     }
 }

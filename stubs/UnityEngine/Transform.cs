@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public Transform root => parentRef == null ? this : parentRef.root;
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
 
         public Vector3 position
         {
@@ -46,14 +45,12 @@ namespace UnityEngine
             set => localRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
         public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformDirection(Vector3 direction) => rotation * direction;
-        public Vector3 InverseTransformPoint(Vector3 point) => Quaternion.Inverse(rotation) * (point - position);
 
         public void Rotate(Vector3 eulers) => localRotation = localRotation * Quaternion.Euler(eulers);
 

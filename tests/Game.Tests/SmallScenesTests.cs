@@ -27,7 +27,7 @@ public class SmallScenesTests
         var select = SmallScene.Build<ModeSelect>("ModeSelect", m => { m.gameObject.AddComponent<AudioSource>(); m.buttonSound = sound; });
         Host.Press("y");
         Host.Frame();
-        Host.Press(KeyCode.Return);
+        Host.Press(KeyCode.Z);
         Host.Run(1.9f);
         Assert.Equal(new[] { sound }, select.GetComponent<AudioSource>().OneShots);
         Assert.Empty(Host.LoadedScenes);
