@@ -86,20 +86,10 @@ public class CityScene
         return s;
     }
 
-    /// <summary>
-    /// Sets every object of the scene active, as a scene load does. The manager comes last, so the
-    /// texts its Awake hides stay hidden, as they do when Unity loads the scene.
-    /// </summary>
+    /// <summary>Sets every object of the scene active, as a scene load does.</summary>
     public void Start()
     {
-        foreach (var r in roots)
-        {
-            if (r != gameManagerObject)
-            {
-                r.SetActive(true);
-            }
-        }
-        gameManagerObject.SetActive(true);
+        Host.Load(roots);
     }
 
     /// <summary>What a text of the race UI shows, or null while it is hidden.</summary>

@@ -261,6 +261,17 @@ namespace UnityEngine
             Cursor.visible = true;
         }
 
+        /// <summary>
+        /// Sets a scene's root objects active together, as a scene load does: all are active before
+        /// any Awake runs, so what one Awake hides stays hidden.
+        /// </summary>
+        public static void Load(IEnumerable<GameObject> roots)
+        {
+            var all = roots.ToList();
+            foreach (var r in all) r.activeSelfFlag = true;
+            foreach (var r in all) Engine.Refresh(r);
+        }
+
         /// <summary>Unloads every object, as a scene change does; PlayerPrefs, files and time stay.</summary>
         public static void NewScene()
         {

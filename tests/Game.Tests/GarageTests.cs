@@ -34,7 +34,7 @@ public class GarageTests
         g.carPartImage1 = slotA = Many("SlotA", 5, true);
         g.carPartImage2 = slotB = Many("SlotB", 5, true);
         g.selectImage = select = Many("Select", 2);
-        foreach (var o in roots) o.SetActive(true);
+        Host.Load(roots);
         Host.Frame();
     }
 

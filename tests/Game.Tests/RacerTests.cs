@@ -14,7 +14,7 @@ public class RacerTests
 
     /// <summary>
     /// The betting race scene "Racer" as its scene file would hold it. The bet panel holds its rows,
-    /// texts and buttons; the manager is set active last, as its Awake hides the others.
+    /// texts and buttons; all of it is loaded together.
     /// </summary>
     void Build()
     {
@@ -75,8 +75,8 @@ public class RacerTests
         }
         m.retryText.AddComponent<Animator>();
         m.quitText.AddComponent<Animator>();
-        roots.ForEach(r => r.SetActive(true));
-        gm.SetActive(true);
+        roots.Add(gm);
+        Host.Load(roots);
         goal = GameObject.FindWithTag("G");
     }
 

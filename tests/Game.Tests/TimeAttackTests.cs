@@ -66,10 +66,7 @@ public class TimeAttackTests
                 f.SetValue(manager, text);
             }
         }
-        // The manager wakes last, once the objects it hides in Awake are active as the scene holds them.
-        roots.Remove(gm);
-        roots.Add(gm);
-        foreach (var r in roots) r.SetActive(true);
+        Host.Load(roots);
     }
 
     string Shown(string field) => ui[field].activeInHierarchy ? ui[field].GetComponent<TextMeshProUGUI>().text : null;
