@@ -214,14 +214,13 @@ namespace UnityEngine
 
     /// <summary>
     /// The stand-in's own host side, not Unity API: runs frames, presses keys, sets axes, holds
-    /// prefabs and resources, and reads what the scripts asked of the engine.
+    /// prefabs, and reads what the scripts asked of the engine.
     /// </summary>
     public static class Host
     {
         static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
-        internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly List<KeyCode> pressedNext = new List<KeyCode>();
 
         /// <summary>Where Application.persistentDataPath points; a setting may point it elsewhere.</summary>
@@ -255,7 +254,6 @@ namespace UnityEngine
             OpenedURL = null;
             held.Clear();
             axes.Clear();
-            resources.Clear();
             RenderSettings.skybox = null;
             AudioSource.ClipsAtPoint.Clear();
             Cursor.visible = true;
@@ -291,9 +289,6 @@ namespace UnityEngine
             g.transform.localPosition = localPosition;
             return g;
         }
-
-        /// <summary>Makes what Resources.Load returns under that name.</summary>
-        public static void AddResource(string name, Object asset) => resources[name] = asset;
 
         /// <summary>The key is down during the next frame.</summary>
         public static void Press(KeyCode key) => pressedNext.Add(key);

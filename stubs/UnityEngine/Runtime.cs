@@ -72,10 +72,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>What the host put there under that name, else a blank placeholder of that type.</summary>
+        /// <summary>There are no asset files: a blank placeholder of that type, named after the path.</summary>
         public static Object Load(string path, Type systemTypeInstance)
         {
-            if (Host.resources.TryGetValue(path, out var asset)) return asset;
             if (systemTypeInstance == typeof(GameObject))
             {
                 var model = Host.Prefab(path);
