@@ -1079,16 +1079,16 @@ public class GameManager : MonoBehaviour
         expText.GetComponent<TextMeshProUGUI>().text = ((int)m_exp) + "/" + (m_needExp - m_nextExpBase);
 
         // Level 1 maps to 0 and m_levelMax to 1. For example, at level 2 of 30, rate is 1/29 and
-        // engine torque is Lerp(600, 900, 1/29), which rounds to 610. These base values replace
-        // the stats without the garage bonuses.
+        // engine torque is Lerp(600, 900, 1/29), which rounds to 610. The garage bonuses are
+        // added on top, as in Create.
         float rate = (float)(m_level - 1) / (float)(m_levelMax - 1);
-        maximumEngineT = Mathf.RoundToInt(Mathf.Lerp(maximumEngineTFrom, maximumEngineTo, rate));
+        maximumEngineT = Mathf.RoundToInt(Mathf.Lerp(maximumEngineTFrom, maximumEngineTo, rate)) + plusA;
         rccV.METSet(maximumEngineT);
-        maximumBrakeT = Mathf.RoundToInt(Mathf.Lerp(maximumBrakeTFrom, maximumBrakeTTo, rate));
+        maximumBrakeT = Mathf.RoundToInt(Mathf.Lerp(maximumBrakeTFrom, maximumBrakeTTo, rate)) + plusB;
         rccV.MBTSet(maximumBrakeT);
-        highEngineRPM = Mathf.RoundToInt(Mathf.Lerp(highEngineRPMFrom, highEngineRPMTo, rate));
+        highEngineRPM = Mathf.RoundToInt(Mathf.Lerp(highEngineRPMFrom, highEngineRPMTo, rate)) + plusC;
         rccV.HERSet(highEngineRPM);
-        maximumSpeed = Mathf.RoundToInt(Mathf.Lerp(maximumSpeedFrom, maximumSpeedTo, rate));
+        maximumSpeed = Mathf.RoundToInt(Mathf.Lerp(maximumSpeedFrom, maximumSpeedTo, rate)) + plusD;
         rccV.MSSet(maximumSpeed);
 
         // Every third level from 3 to 24 unlocks one more car, up to 8. The checks only ever raise
@@ -1353,6 +1353,11 @@ public class GameManager : MonoBehaviour
     private void TextDelay()
     {
         round += 1;
+        // The stats carried to the next race lose the garage bonuses, which its Create adds again.
+        maximumEngineT = maximumEngineT - plusA;
+        maximumBrakeT = maximumBrakeT - plusB;
+        highEngineRPM = highEngineRPM - plusC;
+        maximumSpeed = maximumSpeed - plusD;
         failureText.SetActive(false);
         successText.SetActive(false);
         SceneManager.LoadScene("Selection");

@@ -845,6 +845,7 @@ public class GameManager2 : MonoBehaviour
             {
                 int ss = (int)highGoalTime[currentCourse] - (int)seconds;
                 money += ss;
+                Save();
                 moneyText.GetComponent<TextMeshProUGUI>().text = "MONEY:" + money.ToString();
             }
             updateText.SetActive(true);

@@ -118,6 +118,7 @@ public class SimplePlayerHealth : HealthManager {
             if (health > 0f)
             {
                 hpBar.UpdateBar(health, HPMax);
+                ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
             }
             else if (!dead && !deathOnce)
             {

@@ -126,12 +126,15 @@ public class ShootingTests
         var (p, f, m) = Stage();
         p.TakeDamage(O, O, 10f, null, null);
         Assert.Equal(0.8f, p.hpBar.fill, 4);
+        Host.Frame();
+        Assert.Equal("40/50", Hp(p));
         p.TakeDamage2(O, O, 0f, null, null);
         Assert.Equal("39/50", Hp(p));
         f.TakeDamage(O, O, 30f, null, null);
         Assert.Equal(("70/100", 0.7f), (Hp(f), f.hpBar.fill));
         p.HPPlus(100f);
-        Assert.Equal(1f, p.hpBar.fill);
+        Host.Frame();
+        Assert.Equal((1f, "50/50"), (p.hpBar.fill, Hp(p)));
         p.HPMinus();
         Assert.Equal("49/50", Hp(p));
         p.Bed();

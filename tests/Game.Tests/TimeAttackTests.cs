@@ -128,6 +128,7 @@ public class TimeAttackTests
         float best = PlayerPrefs.GetFloat("High1");
         Assert.InRange(best, 3f, 3.1f);
         Assert.Equal("MONEY:67", Shown("moneyText"));
+        Assert.Equal(67, PlayerPrefs.GetInt("Money"));
     }
 
     [Fact]
