@@ -419,6 +419,7 @@ public class GameManager : MonoBehaviour
         if (taikenbanCounter >= 40f)
         {
             taikenbanCounter = 0f;
+            TakeOffBonuses();
             SceneManager.LoadScene("Title");
         }
 
@@ -1353,14 +1354,19 @@ public class GameManager : MonoBehaviour
     private void TextDelay()
     {
         round += 1;
-        // The stats carried to the next race lose the garage bonuses, which its Create adds again.
+        TakeOffBonuses();
+        failureText.SetActive(false);
+        successText.SetActive(false);
+        SceneManager.LoadScene("Selection");
+    }
+
+    // The stats carried to the next race lose the garage bonuses, which its Create adds again.
+    private void TakeOffBonuses()
+    {
         maximumEngineT = maximumEngineT - plusA;
         maximumBrakeT = maximumBrakeT - plusB;
         highEngineRPM = highEngineRPM - plusC;
         maximumSpeed = maximumSpeed - plusD;
-        failureText.SetActive(false);
-        successText.SetActive(false);
-        SceneManager.LoadScene("Selection");
     }
 
 

@@ -174,15 +174,16 @@ public class CityTests
     {
         Garage.carStatusNumber1 = 100;
         // Sub-stage, rivals ahead, seconds driven, and the level's engine torque at the start and
-        // after the goal: a new game levels up in the first two races, not in the third, and again
-        // in the fourth.
-        foreach (var (sub, ahead, drive, start, end) in new[] { (1, 0, 0f, 600f, 621f), (2, 0, 0f, 621f, 631f), (3, 6, 1.5f, 631f, 631f), (4, 0, 0f, 631f, 641f) })
+        // after the goal: a new game levels up in the first race, then a race driven 35 s is cut by
+        // the demo limit, then it levels up in the next, not in the one after, and again in the last.
+        foreach (var (sub, ahead, drive, start, end) in new[] { (1, 0, 0f, 600f, 621f), (2, 0, 35f, 621f, 621f), (2, 0, 0f, 621f, 631f), (3, 6, 1.5f, 631f, 631f), (4, 0, 0f, 631f, 641f) })
         {
             Host.NewScene();
             Race(sub);
             var car = Player.GetComponent<RCC_CarControllerV3>();
             Assert.Equal(start + 100f, car.maxEngineTorque);
             Host.Run(drive);
+            if (drive == 35f) { Assert.Equal("Title", Host.LoadedScene); continue; }
             foreach (var rival in GameObject.FindGameObjectsWithTag("Enemy").Take(ahead)) Goal(rival);
             Goal(Player);
             Assert.Equal((end + 100f, end), (car.maxEngineTorque, PlayerPrefs.GetFloat("MET")));
