@@ -514,7 +514,7 @@ public class GameManager2 : MonoBehaviour
             ghostPlay = true;
             ghostCar.Default();
         }
-        if (ghostExist = ghostPlay)
+        if (ghostExist && ghostPlay)
         {
             ghostCar.playGhostRecording();
         }

@@ -435,9 +435,10 @@ public class GameManager3 : MonoBehaviour
     public void Decide()
     {
         // Bets under 10 are ignored, which matches NextRace ending the game when money drops below
-        // 10.
-        if (bet >= 10)
+        // 10. A decided bet leaves the panel, so its input and a second Decide do nothing.
+        if (bet >= 10 && onPanel)
         {
+            onPanel = false;
             audioSource.PlayOneShot(buttonSound);
             // The stake leaves money at once. RaceEnd adds back only the payment, which is 0 on a
             // double miss.

@@ -449,7 +449,7 @@ public class Ghost : MonoBehaviour
     {
         framesList = new List<GhostShot>();
         replayIndex = 0;
-        recordTime = Time.time * 1000;
+        recordTime = 0.0f;
         recordingFrame = true;
         playRecording = false;
         
@@ -478,7 +478,12 @@ public class Ghost : MonoBehaviour
     public void MoveGhost()
     {
 
-        replayIndex++;
+        // Steps to the first frame whose time mark the replay time has not passed, so the ghost
+        // keeps the recorded pace at any frame rate.
+        while (replayIndex == 0 || replayIndex < lastReplayList.Count && lastReplayList[replayIndex].timeMark < replayTime)
+        {
+            replayIndex++;
+        }
 
         if (replayIndex < lastReplayList.Count)
         {
@@ -492,6 +497,7 @@ public class Ghost : MonoBehaviour
         if (replayIndex >= lastReplayList.Count)
         {
             replayIndex = 0;
+            replayTime = 0.0f;
         }
     }
 
@@ -499,8 +505,8 @@ public class Ghost : MonoBehaviour
     {
         if (GameObject.FindWithTag("Ghost") != null)
         {
-            theGhost.transform.position = Vector3.Slerp(a.posMark, b.posMark, Mathf.Clamp(replayTime, a.timeMark, b.timeMark));
-            theGhost.transform.rotation = Quaternion.Slerp(a.rotMark, b.rotMark, Mathf.Clamp(replayTime, a.timeMark, b.timeMark));
+            theGhost.transform.position = Vector3.Slerp(a.posMark, b.posMark, Mathf.InverseLerp(a.timeMark, b.timeMark, replayTime));
+            theGhost.transform.rotation = Quaternion.Slerp(a.rotMark, b.rotMark, Mathf.InverseLerp(a.timeMark, b.timeMark, replayTime));
         }
     }
 

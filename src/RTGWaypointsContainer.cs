@@ -24,6 +24,8 @@ public class RTGWaypointsContainer : MonoBehaviour
 	{
 		for (int i = 0; i < waypoints.Count; i++)
 		{
+				// An empty entry is skipped, so the rest are still drawn.
+				if (!waypoints[i]) continue;
 				Gizmos.color = Color.green;
 				Gizmos.DrawSphere(waypoints[i].transform.position, 1);
 				Gizmos.DrawWireSphere(waypoints[i].transform.position, 5);
@@ -37,7 +39,7 @@ public class RTGWaypointsContainer : MonoBehaviour
 						waypoints[i].LookAt(waypoints[i+1]);
 					}
 				}
-				else if(i == waypoints.Count - 1 && i > 0)
+				else if(i == waypoints.Count - 1 && i > 0 && waypoints[i-1])
 				{
 					// The last waypoint has no next one, so it copies the previous rotation.
 					waypoints[i].rotation = waypoints[i-1].rotation;

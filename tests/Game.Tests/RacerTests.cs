@@ -157,22 +157,26 @@ public class RacerTests
         Host.Frame();
         Assert.Equal("$ 15", Shown(m.moneyText));
         Host.Hold(KeyCode.S);
-        Host.Run(1.5f);
+        Host.Run(1f);
         Host.Release(KeyCode.S);
         Assert.Equal("15", Shown(m.betText));
         Key(KeyCode.M);
         Assert.Equal(15, PlayerPrefs.GetInt("Money"));
         Assert.NotNull(Shown(m.saveText));
-        m.Decide();
-        float decided = Time.time;
-        Host.Frame();
-        Assert.Equal("$ 0", Shown(m.moneyText));
-
-        Host.Run(0.5f);
+        PlayerPrefs.SetInt("Money", 20);
         Key(KeyCode.L);
         Assert.NotNull(Shown(m.loadText));
+        Host.Run(2.6f);
+        Assert.Equal("$ 20", Shown(m.moneyText));
+
+        // Decide stakes once and leaves the panel: a second Decide and the load key do nothing.
+        m.Decide();
+        float decided = Time.time;
+        m.Decide();
+        Key(KeyCode.L);
+        Assert.Null(Shown(m.loadText));
         Host.Run(3f);
-        Assert.Equal("$ 15", Shown(m.moneyText));
+        Assert.Equal("$ 5", Shown(m.moneyText));
 
         Host.Run(decided + 4.9f - Time.time);
         Assert.NotNull(Shown(m.betText));

@@ -218,6 +218,11 @@ public class ShootingTests
         c.enemyAnimation.angularSpeed = 90f;
         var focus = Act<FocusMoveAction>(c);
         Moving(c, Target, 0f);
+        // Another enemy on the same asset turns and strafes to its own destination, not this one's.
+        var other = Enemy(new Vector3(-4, 0, 0));
+        focus.OnEnableAction(other);
+        focus.Act(other);
+        Moving(other, new Vector3(-4, 0, 0), 6f);
         c.enemyAnimation.angularSpeed = 0f;
         focus.Act(c);
         Assert.True(c.Strafing);

@@ -154,10 +154,10 @@ public class TimeAttackTests
         Assert.Equal("GhostPrefab(Clone)", ghost.name);
         Host.Run(0.5f);
         var at = ghost.transform.position;
-        Host.Run(0.5f);
         Assert.Contains(at, path);
-        Assert.Contains(ghost.transform.position, path);
-        Assert.True(ghost.transform.position.x > at.x);
+        // At half the recorded frame rate the ghost keeps the recorded pace, 1 unit each 0.02 s.
+        Host.Run(0.5f, 0.04f);
+        Assert.InRange(ghost.transform.position.x - at.x, 24.9f, 25.1f);
         Assert.Equal(new Vector3(0f, 0.5f, 130f), Car.transform.position);
     }
 
