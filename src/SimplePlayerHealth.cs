@@ -30,7 +30,7 @@ public class SimplePlayerHealth : HealthManager {
         /// to 50.
         /// </summary>
         float health = HPMax;
-        float healthF = SimplePlayerHealth.healthFMax;
+        float healthF = healthFMax;
         bool healthFull;
         GameObject gameManager;
 		GameManager4 manager;
@@ -81,7 +81,7 @@ public class SimplePlayerHealth : HealthManager {
                 }
                 health -= damageReduce;
                 hpBar.UpdateBar(health, HPMax);
-                ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+                hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
             }
             else if (gameObject.tag == "Friend")
             {
@@ -94,14 +94,13 @@ public class SimplePlayerHealth : HealthManager {
     {
         if (gameObject.tag == "Friend")
         {
-            // Subtracting the value from itself leaves exactly 0. Update then sees this and starts
-            // Death.
-            healthF -= healthF;
+            // Update then sees 0 and starts Death.
+            healthF = 0f;
             return;
         }
         AudioSource.PlayClipAtPoint(deathSound, transform.position, 3.0f);
-        health -= health;
-        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+        health = 0f;
+        hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
     float oxy;
     bool deathOnce = false;
@@ -118,7 +117,7 @@ public class SimplePlayerHealth : HealthManager {
             if (health > 0f)
             {
                 hpBar.UpdateBar(health, HPMax);
-                ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+                hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
             }
             else if (!dead && !deathOnce)
             {
@@ -171,7 +170,7 @@ public class SimplePlayerHealth : HealthManager {
         {
             healthFull = true;
             health += 0.0025f * Time.deltaTime;
-            ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+            hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
             hpBar.UpdateBar(health, HPMax);
             if (health >= HPMax)
             {
@@ -193,7 +192,7 @@ public class SimplePlayerHealth : HealthManager {
         healthFMax += plus;
         health = HPMax;
         hpBar.UpdateBar(health, HPMax);
-        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+        hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
 
     public void FriendHPPlus()
@@ -250,7 +249,7 @@ public class SimplePlayerHealth : HealthManager {
     {
         health = hel;
         hpBar.UpdateBar(health, HPMax);
-        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+        hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
 
     public float HPMaxTo()
@@ -274,7 +273,7 @@ public class SimplePlayerHealth : HealthManager {
     {
         health = HPMax;
         hpBar.UpdateBar(health, HPMax);
-        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+        hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
 
     public void HPMinus()
@@ -283,6 +282,6 @@ public class SimplePlayerHealth : HealthManager {
         // dead.
         health -= 0.05f;
         hpBar.UpdateBar(health, HPMax);
-        ((TMP_Text)hpText.GetComponent<TextMeshProUGUI>()).text = ((int)health).ToString() + "/" + HPMax.ToString();
+        hpText.GetComponent<TextMeshProUGUI>().text = ((int)health).ToString() + "/" + HPMax.ToString();
     }
 }
