@@ -60,7 +60,7 @@ public class Garage : MonoBehaviour
     public GameObject[] carPartImage2;            //5개 2행
     public GameObject carPartMG1Text;
 
-    private AudioSource audioSouce;
+    private AudioSource audioSource;
 
     /// <summary>
     /// 0 means the car row has focus, 1 means the hand parts row. D_PADV switches between them.
@@ -79,7 +79,7 @@ public class Garage : MonoBehaviour
 
     float currentPartA, currentPartB;
 
-    int currentPartARare, curretnPartBRare;
+    int currentPartARare, currentPartBRare;
 
     int currentParts;
 
@@ -87,7 +87,7 @@ public class Garage : MonoBehaviour
 
     void Start()
     {
-        audioSouce = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
 
 
         // With no "Possible" key, no car is unlocked and the car cannot move to the right.
@@ -227,12 +227,12 @@ public class Garage : MonoBehaviour
         rpmText.GetComponent<TextMeshProUGUI>().text = "HIGHEST ENGINE RPM: + " + ((currentCar * 100) + ((plusData1[2] + plusData2[2]) * 200)).ToString("f2");
         speedText.GetComponent<TextMeshProUGUI>().text = "MAXIMUM SPEED: + " + ((currentCar * 5) + ((plusData1[3] + plusData2[3]) * 200)).ToString("f2");
 
-        // Subtracting the value from itself cancels out, so each static simply gets the new bonus.
-        // Other scenes can read these statics after the scene change.
-        carStatusNumber1 = carStatusNumber1 - carStatusNumber1 + ((currentCar * 5) + ((plusData1[0] + plusData2[0]) * 200));
-        carStatusNumber2 = carStatusNumber2 - carStatusNumber2 + ((currentCar * 50) + ((plusData1[1] + plusData2[1]) * 200));
-        carStatusNumber3 = carStatusNumber3 - carStatusNumber3 + ((currentCar * 100) + ((plusData1[2] + plusData2[2]) * 200));
-        carStatusNumber4 = carStatusNumber4 - carStatusNumber4 + ((currentCar * 5) + ((plusData1[3] + plusData2[3]) * 200));
+        // Each static gets the new bonus. Other scenes can read these statics after the scene
+        // change.
+        carStatusNumber1 = (currentCar * 5) + ((plusData1[0] + plusData2[0]) * 200);
+        carStatusNumber2 = (currentCar * 50) + ((plusData1[1] + plusData2[1]) * 200);
+        carStatusNumber3 = (currentCar * 100) + ((plusData1[2] + plusData2[2]) * 200);
+        carStatusNumber4 = (currentCar * 5) + ((plusData1[3] + plusData2[3]) * 200);
 
         // Shows only the current car and its info panel. carInfo must be at least as long as cars.
         for (int i = 0; i < cars.Length; i++)
@@ -528,7 +528,7 @@ public class Garage : MonoBehaviour
             {
                 if (!buttonOnce)
                 {
-                    audioSouce.PlayOneShot(buttonSound2);
+                    audioSource.PlayOneShot(buttonSound2);
                     buttonOnce = true;
 
 
@@ -543,7 +543,7 @@ public class Garage : MonoBehaviour
             {
                 if (!buttonOnce)
                 {
-                    audioSouce.PlayOneShot(buttonSound2);
+                    audioSource.PlayOneShot(buttonSound2);
                     buttonOnce = true;
 
                     currentCar += 1;
@@ -574,7 +574,7 @@ public class Garage : MonoBehaviour
             {
                 if (!buttonOnce)
                 {
-                    audioSouce.PlayOneShot(buttonSound2);
+                    audioSource.PlayOneShot(buttonSound2);
                     buttonOnce = true;
 
                     currentParts -= 1;
@@ -585,7 +585,7 @@ public class Garage : MonoBehaviour
             {
                 if (!buttonOnce)
                 {
-                    audioSouce.PlayOneShot(buttonSound2);
+                    audioSource.PlayOneShot(buttonSound2);
                     buttonOnce = true;
 
                     currentParts += 1;
@@ -604,7 +604,7 @@ public class Garage : MonoBehaviour
                     // but still re-arms the button delay.
                     if (handPartNumber[currentParts] == -1)
                     {
-                        audioSouce.PlayOneShot(buttonSound);
+                        audioSource.PlayOneShot(buttonSound);
 
                         buttonOnce = true;
                         Invoke("ButtonDelay", 0.3f);
@@ -612,7 +612,7 @@ public class Garage : MonoBehaviour
                         return;
                     }
 
-                    audioSouce.PlayOneShot(buttonSound);
+                    audioSource.PlayOneShot(buttonSound);
 
                     if (partAData[currentCar] == -1 && handPartNumber[currentParts] != -1)
                     {
@@ -780,7 +780,7 @@ public class Garage : MonoBehaviour
         {
             if (!buttonOnce)
             {
-                audioSouce.PlayOneShot(buttonSound2);
+                audioSource.PlayOneShot(buttonSound2);
                 buttonOnce = true;
 
                 selectData = 0;
@@ -795,7 +795,7 @@ public class Garage : MonoBehaviour
         {
             if (!buttonOnce)
             {
-                audioSouce.PlayOneShot(buttonSound2);
+                audioSource.PlayOneShot(buttonSound2);
                 buttonOnce = true;
 
                 selectImage[0].SetActive(false);
