@@ -87,7 +87,7 @@ public class GameManager3 : MonoBehaviour
     GameObject gameManager3;
 
     //得点
-    int rna;
+    int followedCar;
 
     RankManager rankM;
 
@@ -261,7 +261,7 @@ public class GameManager3 : MonoBehaviour
             maximumSpeed[i] = Random.Range(10, 100);
             // Weaker cars get higher odds. Example: 50+500+1000+50 = 1600 gives (3300-1600)/500 =
             // 3.4. The full range runs from 0.208 (sum 3196) to 5.96 (sum 320).
-            ratio[i] = ((float)3300 - (maximumEngineT[i] + maximumBrakeT[i] + highEngineRPM[i] + maximumSpeed[i])) / 500;
+            ratio[i] = (3300f - (maximumEngineT[i] + maximumBrakeT[i] + highEngineRPM[i] + maximumSpeed[i])) / 500;
         }
 
         //ボーナスレース(5*n)の時は全体の倍率高い(hit率低い)
@@ -271,7 +271,7 @@ public class GameManager3 : MonoBehaviour
             {
                 // Recomputed from the same stats, so only the divisor differs from the normal
                 // odds.
-                ratio[i] = ((float)3300 - (maximumEngineT[i] + maximumBrakeT[i] + highEngineRPM[i] + maximumSpeed[i])) / 100;
+                ratio[i] = (3300f - (maximumEngineT[i] + maximumBrakeT[i] + highEngineRPM[i] + maximumSpeed[i])) / 100;
             }
         }
 
@@ -426,8 +426,8 @@ public class GameManager3 : MonoBehaviour
                 betCar2.SetActive(true);
                 moneyText2.GetComponent<TextMeshProUGUI>().text = "$ " + money.ToString();
                 moneyText2.SetActive(true);
-                // rna is the car the current follow camera is attached to.
-                camNameText.GetComponent<TextMeshProUGUI>().text = enemyCars[rna].name;
+                // followedCar is the car the current follow camera is attached to.
+                camNameText.GetComponent<TextMeshProUGUI>().text = enemyCars[followedCar].name;
             }
         }
     }
@@ -495,10 +495,10 @@ public class GameManager3 : MonoBehaviour
     {
         // Pick a random car to follow. Target1 hangs the camera 40 units overhead, looking
         // straight down.
-        rna = Random.Range(0, enemyCars.Length);
+        followedCar = Random.Range(0, enemyCars.Length);
         // The camera is parented to the car so it keeps its offset as the car moves.
-        var cam = Instantiate(targetCam, enemyCars[rna].transform.position + new Vector3(0, 40, 0), Quaternion.Euler(90, 0, 0));
-        cam.transform.parent = enemyCars[rna].transform;
+        var cam = Instantiate(targetCam, enemyCars[followedCar].transform.position + new Vector3(0, 40, 0), Quaternion.Euler(90, 0, 0));
+        cam.transform.parent = enemyCars[followedCar].transform;
         yield return new WaitForSeconds(20);
         camOnce = false;
         //いっぱい出ると見にくいので20秒ごとにリロードする(消す)
@@ -507,9 +507,9 @@ public class GameManager3 : MonoBehaviour
 
     IEnumerator Target2()
     {
-        rna = Random.Range(0, enemyCars.Length);
-        var cam = Instantiate(targetCam, enemyCars[rna].transform.position + new Vector3(0, 2, 9), Quaternion.Euler(0, 180, 0));
-        cam.transform.parent = enemyCars[rna].transform;
+        followedCar = Random.Range(0, enemyCars.Length);
+        var cam = Instantiate(targetCam, enemyCars[followedCar].transform.position + new Vector3(0, 2, 9), Quaternion.Euler(0, 180, 0));
+        cam.transform.parent = enemyCars[followedCar].transform;
         yield return new WaitForSeconds(20);
         camOnce = false;
         Destroy(cam);
@@ -517,9 +517,9 @@ public class GameManager3 : MonoBehaviour
 
     IEnumerator Target3()
     {
-        rna = Random.Range(0, enemyCars.Length);
-        var cam = Instantiate(targetCam, enemyCars[rna].transform.position + new Vector3(0, 2, -9), Quaternion.Euler(0, 0, 0));
-        cam.transform.parent = enemyCars[rna].transform;
+        followedCar = Random.Range(0, enemyCars.Length);
+        var cam = Instantiate(targetCam, enemyCars[followedCar].transform.position + new Vector3(0, 2, -9), Quaternion.Euler(0, 0, 0));
+        cam.transform.parent = enemyCars[followedCar].transform;
         yield return new WaitForSeconds(20);
         camOnce = false;
         Destroy(cam);
@@ -527,11 +527,11 @@ public class GameManager3 : MonoBehaviour
 
     IEnumerator Target4()
     {
-        rna = Random.Range(0, enemyCars.Length);
+        followedCar = Random.Range(0, enemyCars.Length);
         // This offset uses this manager's forward and up axes, not the car's. It matches the car's
         // view only when the two point the same way.
-        var cam = Instantiate(targetCam, enemyCars[rna].transform.position + this.transform.forward * 4.5f + this.transform.up * 2, Quaternion.Euler(0, 180, 0));
-        cam.transform.parent = enemyCars[rna].transform;
+        var cam = Instantiate(targetCam, enemyCars[followedCar].transform.position + this.transform.forward * 4.5f + this.transform.up * 2, Quaternion.Euler(0, 180, 0));
+        cam.transform.parent = enemyCars[followedCar].transform;
         yield return new WaitForSeconds(20);
         camOnce = false;
         Destroy(cam);
@@ -539,9 +539,9 @@ public class GameManager3 : MonoBehaviour
 
     IEnumerator Target5()
     {
-        rna = Random.Range(0, enemyCars.Length);
-        var cam = Instantiate(targetCam, enemyCars[rna].transform.position - this.transform.forward * 4.5f + this.transform.up * 2, Quaternion.Euler(0, 0, 0));
-        cam.transform.parent = enemyCars[rna].transform;
+        followedCar = Random.Range(0, enemyCars.Length);
+        var cam = Instantiate(targetCam, enemyCars[followedCar].transform.position - this.transform.forward * 4.5f + this.transform.up * 2, Quaternion.Euler(0, 0, 0));
+        cam.transform.parent = enemyCars[followedCar].transform;
         yield return new WaitForSeconds(20);
         camOnce = false;
         Destroy(cam);
@@ -564,24 +564,24 @@ public class GameManager3 : MonoBehaviour
         }
 
         //コースにラインをひく
-        var Col11 = GameObject.FindGameObjectsWithTag("Track");
-        for (int i = 0; i < Col11.Length; i++)
+        var tracks = GameObject.FindGameObjectsWithTag("Track");
+        for (int i = 0; i < tracks.Length; i++)
         {
             // One NavMeshSurface per road piece is built from render meshes on the Enemy layer.
             // The arrays hold 100 surfaces.
-            Col11[i].transform.Find("Meshes/Road").gameObject.AddComponent<NavMeshSurface>();
-            nav[i] = Col11[i].transform.Find("Meshes/Road").gameObject.GetComponent<NavMeshSurface>();
+            tracks[i].transform.Find("Meshes/Road").gameObject.AddComponent<NavMeshSurface>();
+            nav[i] = tracks[i].transform.Find("Meshes/Road").gameObject.GetComponent<NavMeshSurface>();
             nav[i].layerMask = LayerMask.GetMask("Enemy");
             nav[i].useGeometry = NavMeshCollectGeometry.RenderMeshes;
             nav[i].BuildNavMesh();
         }
 
         //草原にラインをひく
-        var Col12 = GameObject.FindGameObjectsWithTag("Grass");
-        for (int i = 0; i < Col12.Length; i++)
+        var grasses = GameObject.FindGameObjectsWithTag("Grass");
+        for (int i = 0; i < grasses.Length; i++)
         {
-            Col12[i].AddComponent<NavMeshSurface>();
-            navs[i] = Col12[i].GetComponent<NavMeshSurface>();
+            grasses[i].AddComponent<NavMeshSurface>();
+            navs[i] = grasses[i].GetComponent<NavMeshSurface>();
             navs[i].layerMask = LayerMask.GetMask("Default");
             // Grass is built from physics colliders into area 2, apart from the road's area.
             navs[i].defaultArea = 2;
@@ -646,9 +646,9 @@ public class GameManager3 : MonoBehaviour
     void Retry()
     {
         //所持金100、レースナンバー1に戻る
-        money = money - money + 100;
+        money = 100;
         PlayerPrefs.SetInt("Money", money);
-        raceNumber = raceNumber - raceNumber + 1;
+        raceNumber = 1;
         SceneManager.LoadScene("Mode");
     }
 
@@ -744,7 +744,7 @@ public class GameManager3 : MonoBehaviour
         return (gameStart);
     }
 
-    public void GoalIn(GameObject gam)
+    public void GoalIn(GameObject car)
     {
         // Only the first 3 arrivals are recorded, and none after game over.
         if (!gameOverOK && goalCount < 3)
@@ -752,7 +752,7 @@ public class GameManager3 : MonoBehaviour
             goalCount++;
             // rankName[0] and [1] hold the first and second finishers that RaceEnd compares with
             // the bets.
-            rankName[goalCount - 1] = gam;
+            rankName[goalCount - 1] = car;
             goalText.SetActive(true);
             if (goalCount == 1)
             {
@@ -955,7 +955,8 @@ public class GameManager3 : MonoBehaviour
 
     public GameObject NowPlayer()
     {
-        // This returns the car the active camera follows. Before any camera has started, rna is 0.
-        return enemyCars[rna];
+        // This returns the car the active camera follows. Before any camera has started,
+        // followedCar is 0.
+        return enemyCars[followedCar];
     }
 }
