@@ -736,10 +736,10 @@ public class GameManager2 : MonoBehaviour
             rain.SetActive(true);
             // The wet material is put on every tagged track. roadObj holds 50 entries, so more
             // than 50 Track objects would throw.
-            GameObject[] trackName = GameObject.FindGameObjectsWithTag("Track");
-            for (int i = 0; i < trackName.Length; i++)
+            GameObject[] tracks = GameObject.FindGameObjectsWithTag("Track");
+            for (int i = 0; i < tracks.Length; i++)
             {
-                roadObj[i] = trackName[i].transform.Find("Meshes/Road").gameObject;
+                roadObj[i] = tracks[i].transform.Find("Meshes/Road").gameObject;
                 roadObj[i].GetComponent<MeshRenderer>().material = wetRoad;
             }
         }
@@ -843,8 +843,7 @@ public class GameManager2 : MonoBehaviour
             Debug.Log("GOALOK");
             if (highGoalTime[currentCourse] != 600)
             {
-                int ss = (int)highGoalTime[currentCourse] - (int)seconds;
-                money += ss;
+                money += (int)highGoalTime[currentCourse] - (int)seconds;
                 Save();
                 moneyText.GetComponent<TextMeshProUGUI>().text = "MONEY:" + money.ToString();
             }
