@@ -267,11 +267,11 @@ public class GameManager : MonoBehaviour
         money = PlayerPrefs.GetInt("Money");
 
         //ロード
-        int a = Title1.modeSelect;
+        int mode = Title1.modeSelect;
 
         // Mode 1 means continue. Load only schedules LoadEnd three seconds later, after Create has
         // set rccV, because LoadEnd pushes stats into it.
-        if (a == 1)
+        if (mode == 1)
         {
             Load();
         }
@@ -363,7 +363,7 @@ public class GameManager : MonoBehaviour
 
 
         //Status値の保管
-        if (round == 0 && a == 0)
+        if (round == 0 && mode == 0)
         {
             maximumEngineT = maximumEngineTFrom;
             maximumBrakeT = maximumBrakeTFrom;
@@ -785,13 +785,13 @@ public class GameManager : MonoBehaviour
             nav[i].BuildNavMesh();
         }
 
-        GameObject[] tracks3 = GameObject.FindGameObjectsWithTag("Grass");
-        for (int i = 0; i < tracks3.Length; i++)
+        GameObject[] grasses = GameObject.FindGameObjectsWithTag("Grass");
+        for (int i = 0; i < grasses.Length; i++)
         {
             // とあるオブジェクトにNavMeshSurfaceスクリプトを追加する
-            tracks3[i].AddComponent<NavMeshSurface>();
+            grasses[i].AddComponent<NavMeshSurface>();
             // そのオブジェクトのNavMeshSurfaceスクリプトを取得する
-            navs[i] = tracks3[i].GetComponent<NavMeshSurface>();
+            navs[i] = grasses[i].GetComponent<NavMeshSurface>();
 
             navs[i].layerMask = LayerMask.GetMask("Default");
             // Grass surfaces are baked with area 2 (Unity's built-in Jump area), which keeps them
@@ -804,7 +804,7 @@ public class GameManager : MonoBehaviour
         }
 
 
-        GameObject startGridOrigin = GameObject.Find("RTG Track").gameObject.transform.Find("GRID-02").gameObject.transform.Find("StartGrid").gameObject;
+        GameObject startGridOrigin = GameObject.Find("RTG Track").transform.Find("GRID-02").Find("StartGrid").gameObject;
 
         //エネミーカーの生成
         GameObject enemy = Instantiate(enemyCar, startGridOrigin.transform.position , Quaternion.Euler(0, 90, 0));
@@ -1008,9 +1008,8 @@ public class GameManager : MonoBehaviour
         //シーンをリロードする
         DeleteStatus();
         missionClear = false;
-        // This sets raceNumber to zero.
-        raceNumber -= raceNumber;
-        score -= score;
+        raceNumber = 0;
+        score = 0;
         SceneManager.LoadScene("City");
     }
 
@@ -1082,7 +1081,7 @@ public class GameManager : MonoBehaviour
         // Level 1 maps to 0 and m_levelMax to 1. For example, at level 2 of 30, rate is 1/29 and
         // engine torque is Lerp(600, 900, 1/29), which rounds to 610. The garage bonuses are
         // added on top, as in Create.
-        float rate = (float)(m_level - 1) / (float)(m_levelMax - 1);
+        float rate = (float)(m_level - 1) / (m_levelMax - 1);
         maximumEngineT = Mathf.RoundToInt(Mathf.Lerp(maximumEngineTFrom, maximumEngineTo, rate)) + plusA;
         rccV.METSet(maximumEngineT);
         maximumBrakeT = Mathf.RoundToInt(Mathf.Lerp(maximumBrakeTFrom, maximumBrakeTTo, rate)) + plusB;
