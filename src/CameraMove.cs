@@ -6,7 +6,7 @@ public class CameraMove : MonoBehaviour
 	Vector3 pos;
 	float endCounter = 0;
 
-    private UnityEngine.GameObject[] road = new UnityEngine.GameObject[50];
+    private GameObject[] road = new GameObject[50];
     private UnityEngine.AI.NavMeshSurface[] navs = new UnityEngine.AI.NavMeshSurface[100];
     private UnityEngine.AI.NavMeshSurface[] nav = new UnityEngine.AI.NavMeshSurface[100];
     private Track_Generator trackG;

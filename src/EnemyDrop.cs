@@ -34,7 +34,7 @@ public class CarParts
     public void RollBonus()
     {
         // ボーナスの種類をランダムで1つ選ぶ
-        int type = UnityEngine.Random.Range(0, 4); // 0〜3 の整数
+        int type = Random.Range(0, 4); // 0〜3 の整数
 
         // 希少度に応じたボーナス値を取得
         var (min, max) = GetBonusRangeByRarity(this.rarity);
@@ -69,7 +69,7 @@ public class CarParts
     {
         // The roll sets both the rarity and the bonus: Common about 22%, Rare 33%, Epic 33%,
         // Legendary 11%. A roll of 0.07 gives Epic and +7%.
-        float roll = UnityEngine.Random.Range(0.01f, 0.1f); // 0.01～0.1の間でランダム
+        float roll = Random.Range(0.01f, 0.1f); // 0.01～0.1の間でランダム
 
         if (roll < 0.03f)
             rarity = Rarity.Common;
@@ -88,7 +88,7 @@ public class CarParts
     }
     private void AssignBonusToStat(float bonusValue)
     {
-        int type = UnityEngine.Random.Range(0, 4);
+        int type = Random.Range(0, 4);
         switch (type)
         {
             case 0: this.torqueBonusPercent = bonusValue; break;

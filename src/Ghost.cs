@@ -721,8 +721,8 @@ public class Ghost : MonoBehaviour
             
 
             theGhost = Instantiate(Resources.Load("GhostPrefab", typeof(GameObject)) as GameObject);
-            theGhost.gameObject.tag = "Ghost";
-            theGhost.gameObject.GetComponent<MeshRenderer>().material = Resources.Load("Ghost_Shader", typeof(Material)) as Material;
+            theGhost.tag = "Ghost";
+            theGhost.GetComponent<MeshRenderer>().material = Resources.Load("Ghost_Shader", typeof(Material)) as Material;
         }
     }
     public void Default()
