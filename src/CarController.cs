@@ -111,7 +111,7 @@ public class CarController : MonoBehaviour
                 return;
             }
 
-            // Each enemy collision costs 1 HP; fences, matched by name, count as contact without
+            // Each enemy collision costs 10 HP; fences, matched by name, count as contact without
             // damage.
             if (collision.gameObject.tag == "Enemy" && gameObject.tag == "Player")
             {
